@@ -1,0 +1,47 @@
+using System.Collections;
+using UnityEngine;
+
+namespace game
+{
+	/// <summary>
+	/// Plays the "awake" clip if the animator has one, with its start and finish events, and then
+	/// switches to the main state.
+	/// </summary>
+	public class EnemySpawnState : BaseState
+	{
+		private readonly IEnemy _enemy;
+		private static readonly int SpawnAction = Animator.StringToHash("awake");
+
+		public EnemySpawnState(IEnemy enemy)
+		{
+			_enemy = enemy;
+		}
+
+		public override IEnumerator Tick()
+		{
+			if (_enemy.CharacterController.Animator.HasState(0, SpawnAction))
+			{
+				_enemy.Config.OnSpawnAnimationStarted.Invoke();
+				_enemy.CharacterController.Animator.Play(SpawnAction);
+				// One frame passes so normalizedTime reads the "awake" clip.
+				yield return null;
+
+				while (_enemy.CharacterController.Animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
+				{
+					yield return null;
+				}
+				
+				_enemy.Config.OnSpawnAnimationFinished.Invoke();
+			}
+			
+			_enemy.GoToMainState();
+		}
+
+		public override void OnStateEnter()
+		{
+			// The enemy joins the active list on entry, before its spawn animation plays.
+			CLevelController.Instance.GetUnitController().AddActiveEnemy(_enemy);
+			GameController.Instance.GetSoundManager().PlayOneShotSound(_enemy.Config.SummonSound);
+		}
+	}
+}

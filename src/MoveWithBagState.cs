@@ -1,0 +1,58 @@
+using System.Collections;
+
+namespace game;
+
+/// <summary>
+/// Walks the bag to a drop point, either the base one or the one chosen for the bag's contents.
+/// </summary>
+public class MoveWithBagState : BaseState
+{
+	private readonly ResourcesDropPoint _dropPoint;
+	private readonly CUnitController _unitController;
+	private readonly IWorker _worker;
+	private readonly bool _useBaseDropPoint;
+
+	public MoveWithBagState(IWorker worker, bool useBaseDropPoint = false)
+	{
+		_worker = worker;
+		_useBaseDropPoint = useBaseDropPoint;
+		_unitController = CLevelController.Instance.GetUnitController();
+		// The drop point is fixed at construction, so the bag must already be set.
+		_dropPoint = _useBaseDropPoint ? _unitController.BaseResourceDropPoint : _unitController.GetResourceDropPoint(_worker.Bag);
+	}
+
+	public override IEnumerator Tick()
+	{
+		yield return _worker.CharacterController.MoveToPoint(_dropPoint.Point);
+		_dropPoint.DropResources(_worker.Bag);
+		_worker.Bag = null;
+		_worker.CharacterController.StopMoving();
+		yield return null;
+		_worker.ToDefaultState();
+	}
+
+	public override void OnStateEnter()
+	{
+		_worker.SetSpeedMode(WorkerSpeedMode.RUN);
+		CLevelController.Instance.OnRoadDangerChange.AddListener(CheckForRoadBlock);
+	}
+
+	public override void OnStateExit()
+	{
+		CLevelController.Instance.OnRoadDangerChange.RemoveListener(CheckForRoadBlock);
+	}
+
+	private void CheckForRoadBlock()
+	{
+		// Danger toward home blocks the worker; danger only toward the drop point restarts this
+		// state with the same drop-point choice.
+		if (CWaypoints.Instance.GetRoadDangerousPoint(_worker.CharacterController.CurrentRoadPoint, _worker.HomePoint) != null)
+		{
+			_worker.StateMachine.SetState(new BlockedState(_worker));
+		}
+		else if (CWaypoints.Instance.GetRoadDangerousPoint(_worker.CharacterController.CurrentRoadPoint, _dropPoint.Point) != null)
+		{
+			_worker.StateMachine.SetState(new MoveWithBagState(_worker, _useBaseDropPoint));
+		}
+	}
+}

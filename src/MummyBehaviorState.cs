@@ -1,0 +1,47 @@
+using System.Collections;
+
+namespace game
+{
+	/// <summary>
+	/// Mummy loop: roams until a building is available, then goes to its drop point and takes it
+	/// over.
+	/// </summary>
+	public class MummyBehaviorState : BaseState
+	{
+		private readonly Mummy _mummy;
+		
+		private YankeeBuilding _targetBuilding;
+
+		public MummyBehaviorState(Mummy mummy)
+		{
+			_mummy = mummy;
+		}
+
+		public override IEnumerator Tick()
+		{
+			while (true)
+			{
+				_targetBuilding = _mummy.SetBuildingTarget();
+
+				if (_targetBuilding != null)
+				{
+					yield return _mummy.CharacterController.MoveToPoint(_targetBuilding.ResourcesDropPoint.Point);
+					_mummy.StateMachine.SetState(new MummyBuildingState(_mummy, _targetBuilding));
+					yield break;
+				}
+				
+				yield return _mummy.CharacterController.MoveToPoint(
+					CWaypoints.Instance.GetRandomFreePoint(_mummy.CharacterController.CurrentRoadPoint));
+				_mummy.CharacterController.StopMoving();
+
+				yield return null;
+			}
+		}
+
+		public override void OnStateExit()
+		{
+			// Releases the building, which may be null, whenever the state ends.
+			_mummy.ReleaseBuildingTarget(_targetBuilding);
+		}
+	}
+}
