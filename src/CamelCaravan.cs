@@ -85,7 +85,7 @@ namespace game
        /// </summary>
        public void SetCaravanRobbedState()
        {
-          GameController.Instance.GetAwardsController().AddAwardCollectableProgress(AwardCollectableType.ROB_X_CARAVANS, numAwardsToGive:1);
+          GameController.Instance.GetAwardsController().AddAwardCollectableProgress(AwardCollectableType.ROB_X_CARAVANS, progressAmount:1);
           
           StateMachine.SetState(new CamelCaravanRobbedState(this));
        }

@@ -346,7 +346,7 @@ namespace game
             }
         }
 
-        public void SetEffectByName(ParticleEffects type, bool b)
+        public void SetEffectByName(ParticleEffects type, bool b = true)
         {
             _particleEffectsStatuses[type]= b;
             SetParticleEffect(type, b);

@@ -15,6 +15,7 @@ namespace game
         }
             
         public DragonBehaviorType Type;
+        public DragonType Size;
         public GameObject BoxesHolder;
 
         private void Start()

@@ -29,7 +29,7 @@ namespace game
 
             // A small dragon shows its boxes 3 seconds in without holding up the flight; other
             // types wait one second before they move.
-            if (_dragon.Type == DragonType.SMALL)
+            if (_dragon.Size == DragonType.SMALL)
             {
                 _dragon.ExecAfterDelay(() => _dragon.BoxesHolder.gameObject.SetActive(true), 3f);
             }

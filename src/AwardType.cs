@@ -1,0 +1,4 @@
+namespace game
+{
+    public enum AwardType { PUMPKIN_COACH }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace game
+{
+    public class CScreenResolutionController
+    {
+        public bool IsCheckWindowHeightCoroutineFinished => throw new NotImplementedException();
+    }
+}

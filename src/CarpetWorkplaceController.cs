@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Interactable
+{
+    public class CarpetWorkplaceController : MonoBehaviour
+    {
+    }
+}

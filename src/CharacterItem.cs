@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace game
+{
+    public class CharacterItem : ScriptableObject
+    {
+        public Sprite CharacterSprite;
+        public string NameKey;
+        public string DescKey;
+    }
+}

@@ -1,0 +1,4 @@
+namespace game
+{
+    public enum DIFFICULTY_NAMES { EASY }
+}

@@ -1,0 +1,4 @@
+namespace game
+{
+    public enum E_PEOPLE_TYPE { E_WORKER, E_HERO, E_DOG, E_MERCENARY, E_MILITIA, E_RAVEN, E_FREE_PEASANT, E_TIME }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace game
+{
+    public class GraphPoint
+    {
+        public Vector3 Point;
+    }
+}

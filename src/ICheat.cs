@@ -1,0 +1,7 @@
+namespace CardGame
+{
+    public interface ICheat
+    {
+        void NumPadEnterCheat();
+    }
+}

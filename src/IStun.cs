@@ -1,0 +1,10 @@
+using Interactable;
+
+namespace game
+{
+    public interface IStun
+    {
+        void StunMe(InteractableObject stunPrefab);
+        bool CanBeStunned();
+    }
+}

@@ -1,0 +1,4 @@
+namespace game
+{
+    public enum MINIGAME_TYPE { NONE, MG_CARDS, MG_SHOOTING, MG_BATTLESHIPS, MG_TOURNAMENT, MG_RACE }
+}

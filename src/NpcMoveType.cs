@@ -1,0 +1,4 @@
+namespace game
+{
+    public enum NpcMoveType { RANDOM, IDLE, PING_PONG }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace game
+{
+    public class PuzzlePieceUI : MonoBehaviour
+    {
+        public const string PuzzlePiecePrefix = "";
+    }
+}

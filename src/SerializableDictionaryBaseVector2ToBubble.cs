@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace game
+{
+    public class SerializableDictionaryBaseVector2ToBubble : RotaryHeart.Lib.SerializableDictionary.SerializableDictionaryBase<Vector2, CCartoonScene.BubbleType>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using game;
+
+namespace Interactable
+{
+    public class StatePrice
+    {
+        public ResourceList Resources;
+    }
+}
