@@ -1,17 +1,45 @@
-using System;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace game
 {
+    /// <summary>
+    /// The level's tooltip bubble: shows a BubbleInfo near its object and follows it while shown.
+    /// </summary>
     public class CBubble : MonoBehaviour
     {
+        public Text Text;
+        public Text PriceText;
+
+        private BubbleInfo _info;
+
         public void ShowBubble(BubbleInfo info)
         {
-            throw new NotImplementedException();
+            _info = info;
+            transform.position = info.Position;
+            Text.text = GameController.Instance.GetTextReplaceController().GetTextByKey(info.TextKey);
+            PriceText.text = (Describe(info.Price, "-") + " " + Describe(info.Reward, "+")).Trim();
+            gameObject.SetActive(true);
         }
+
         public void HideBubble()
         {
-            throw new NotImplementedException();
+            _info = null;
+            gameObject.SetActive(false);
+        }
+
+        private void Update()
+        {
+            if (_info?.FollowGameObject != null)
+            {
+                transform.position = _info.FollowGameObject.transform.position;
+            }
+        }
+
+        private static string Describe(ResourceList resources, string sign)
+        {
+            return resources == null ? "" : string.Join(" ", resources.Select(r => $"{sign}{r.Value} {r.Key.name}"));
         }
     }
 }

@@ -1,7 +1,9 @@
+using System;
 using UnityEngine;
 
 namespace game
 {
+    [Serializable]
     public class GraphPoint
     {
         public Vector3 Point;

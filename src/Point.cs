@@ -5,10 +5,21 @@ using Interactable;
 
 namespace game
 {
+    /// <summary>
+    /// A road point: its position, a property string ("portal_point") and two-way links to the
+    /// other points by their index in CWaypoints.Points.
+    /// </summary>
+    [Serializable]
     public class Point
     {
-        public Vector3 Position => throw new NotImplementedException();
-        public string Property => throw new NotImplementedException();
-        public List<InteractableObject> Objects => throw new NotImplementedException();
+        public Vector3 Position;
+        public string Property;
+        public List<int> Links = new List<int>();
+
+        /// <summary>
+        /// The interactables standing on this point (they add themselves).
+        /// </summary>
+        [NonSerialized]
+        public List<InteractableObject> Objects = new List<InteractableObject>();
     }
 }

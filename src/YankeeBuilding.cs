@@ -1,19 +1,24 @@
-using System;
 using UnityEngine;
 
 namespace game
 {
+    /// <summary>
+    /// A production building with its own drop point; a blocked building takes no bags.
+    /// </summary>
     public class YankeeBuilding : MonoBehaviour
     {
-        public ResourcesDropPoint ResourcesDropPoint => throw new NotImplementedException();
-        public bool IsBlocked => throw new NotImplementedException();
+        public ResourcesDropPoint ResourcesDropPoint;
+
+        public bool IsBlocked { get; private set; }
+
         public void BlockBuilding()
         {
-            throw new NotImplementedException();
+            IsBlocked = true;
         }
+
         public void FreeBuilding()
         {
-            throw new NotImplementedException();
+            IsBlocked = false;
         }
     }
 }

@@ -28,12 +28,12 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object
+        public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object
         {
             var list = new System.Collections.Generic.List<T>();
             foreach (var g in Engine._all.ToArray())
             {
-                if (!Engine.Live(g) || !g.activeInHierarchy) continue;
+                if (!Engine.Live(g) || !includeInactive && !g.activeInHierarchy) continue;
                 if (g is T t) list.Add(t);
                 foreach (var c in g._comps) if (c is T tc) list.Add(tc);
             }
