@@ -3,6 +3,9 @@ using UnityEngine.Events;
 
 namespace Interactable
 {
+    /// <summary>
+    /// The mouse interaction of a clickable object (see MouseEvents).
+    /// </summary>
     public interface IMouseEvents
     {
         UnityEvent OnMouseLeftDownInteraction { get; }
