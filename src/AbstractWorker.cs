@@ -88,11 +88,11 @@ public abstract class AbstractWorker : MonoBehaviour, IWorker
 		}
 
 		CurrentTarget = null;
-		// Only a worker still travelling is sent to idle; one already working keeps its state.
+		// Only a worker still travelling is sent to its default state; one already working keeps its state.
 		if (_characterController.StateMachine.CurrentState.GetType() == typeof(MovingToWorkState) ||
 		    _characterController.StateMachine.CurrentState.GetType() == typeof(FlyingToWork))
 		{
-			StateMachine.SetState(new IdleState(this));
+			ToDefaultState();
 		}
 	}
 

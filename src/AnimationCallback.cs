@@ -1,11 +1,18 @@
-using System;
 using UnityEngine;
 using UnityEngine.Events;
 
 namespace game
 {
+    /// <summary>
+    /// Sits beside a spawn Animator; the spawn clip's animation event calls OnAnimationCallback.
+    /// </summary>
     public class AnimationCallback : MonoBehaviour
     {
-        public UnityEvent CallbackEvent => throw new NotImplementedException();
+        public UnityEvent CallbackEvent { get; } = new UnityEvent();
+
+        public void OnAnimationCallback()
+        {
+            CallbackEvent.Invoke();
+        }
     }
 }

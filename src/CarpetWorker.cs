@@ -40,6 +40,7 @@ public class CarpetWorker : AbstractWorker
 		// Home is the waypoint nearest the spawn position, not the door or starting road point.
 		HomePoint = CWaypoints.Instance.GetNearPoint(transform.position);
 		WorkplaceController = GetComponentInParent<CarpetWorkplaceController>();
+		CLevelController.Instance.GetUnitController().RegisterWorker(this);
 		ToDefaultState();
 	}
 }

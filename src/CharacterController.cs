@@ -480,6 +480,8 @@ namespace game
                     timeSpent -= theoreticalMoveTime;
                 }
             }
+            // The point reached last becomes the current one, so checks made on arrival see where the character is.
+            if (_road.Count > 0) CurrentRoadPoint = _road[_road.Count - 1];
         }
 
         /// <summary>

@@ -35,6 +35,7 @@ namespace game
                 if (_enemy.Config.Type != EnemyType.SPIRIT && _waypoints.GetRoadDangerousPoint(_enemy.CharacterController.CurrentRoadPoint, _enemy.PatrolWaypoints[_patrolIndex], true) != null)
                 {
                     _patrolIndex = 0;
+                    yield return null;
                 }
                 else
                 {

@@ -1,17 +1,48 @@
-using System;
+using System.Collections;
+using UnityEngine;
 
 namespace game
 {
+    /// <summary>
+    /// A timed effect on a character: its particle effect is on from Apply until its time runs out;
+    /// a second effect of the same kind adds its duration.
+    /// </summary>
     public abstract class StatusEffect
     {
-        public bool IsOver => throw new NotImplementedException();
+        private readonly CharacterController _target;
+        private readonly float _duration;
+        private readonly CharacterController.ParticleEffects _particleEffect;
+        private float _endTime;
+
+        protected StatusEffect(CharacterController target, float duration, CharacterController.ParticleEffects particleEffect)
+        {
+            _target = target;
+            _duration = duration;
+            _particleEffect = particleEffect;
+        }
+
+        public bool IsOver => Time.time >= _endTime;
+
         public void SumEffect(StatusEffect other)
         {
-            throw new NotImplementedException();
+            _endTime += other._duration;
         }
+
         public void Apply()
         {
-            throw new NotImplementedException();
+            _endTime = Time.time + _duration;
+            _target.SetEffectByName(_particleEffect);
+            _target.StartCoroutine(WaitForEnd());
+        }
+
+        private IEnumerator WaitForEnd()
+        {
+            while (!IsOver)
+            {
+                yield return null;
+            }
+
+            _target.SetEffectByName(_particleEffect, false);
         }
     }
 }

@@ -300,6 +300,22 @@ namespace UnityEngine
                 }
         }
 
+        // As Unity's serializer, a new component or asset has no null serialized string, list, array or [Serializable] class.
+        internal static object InitFields(object o, int depth = 0)
+        {
+            for (var t = o.GetType(); depth < 8 && t != null && t != typeof(Object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var ft = f.FieldType;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute)) || !(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serialized(ft)
+                        || ft.IsValueType || typeof(Object).IsAssignableFrom(ft) || f.GetValue(o) != null) continue;
+                    var v = ft == typeof(string) ? "" : ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : New(ft);
+                    f.SetValue(o, v);
+                    if (!(v is IEnumerable)) InitFields(v, depth + 1);
+                }
+            return o;
+        }
+
         static bool Serialized(Type t)
         {
             if (t.IsArray) return t.GetArrayRank() == 1 && Serialized(t.GetElementType());

@@ -88,7 +88,7 @@ namespace UnityEngine
                 if (!_comps.Exists(c => r.Type.IsInstanceOfType(c))) AddComponent(r.Type);
             if (type == typeof(RectTransform))
                 return _tr as RectTransform ?? ReplaceTransform(new RectTransform());
-            var comp = (Component)Activator.CreateInstance(type, true);
+            var comp = (Component)Engine.InitFields(Activator.CreateInstance(type, true));
             Attach(comp);
             if (Engine.Live(this) && activeInHierarchy)
             {
