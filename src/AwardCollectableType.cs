@@ -1,4 +1,7 @@
 namespace game
 {
-    public enum AwardCollectableType { ROB_X_CARAVANS, ESCORT_X_CARAVANS, KILL_X_BOARS, KILL_X_SUCCUBUS, KILL_X_WOLFS, KILL_X_GORGONS, KILL_X_FIRE_SPIRITS, KILL_X_SCROLLS }
+    /// <summary>
+    /// NONE marks an award that no counter completes.
+    /// </summary>
+    public enum AwardCollectableType { NONE, ROB_X_CARAVANS, ESCORT_X_CARAVANS, KILL_X_BOARS, KILL_X_SUCCUBUS, KILL_X_WOLFS, KILL_X_GORGONS, KILL_X_FIRE_SPIRITS, KILL_X_SCROLLS }
 }

@@ -3,12 +3,17 @@ using UnityEngine;
 
 namespace game
 {
+    /// <summary>
+    /// One award of the award list: completed by hand (AwardCollectableType NONE) or once its
+    /// counter reaches CollectableAmount.
+    /// </summary>
+    [Serializable]
     public class AwardInfo
     {
-        public AwardType Name => throw new NotImplementedException();
-        public string TranslationKey => throw new NotImplementedException();
-        public Sprite AwardSprite => throw new NotImplementedException();
-        public AwardCollectableType AwardCollectableType => throw new NotImplementedException();
-        public int CollectableAmount => throw new NotImplementedException();
+        public AwardType Name { get; set; }
+        public string TranslationKey { get; set; }
+        public Sprite AwardSprite { get; set; }
+        public AwardCollectableType AwardCollectableType { get; set; }
+        public int CollectableAmount { get; set; }
     }
 }

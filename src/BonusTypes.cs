@@ -1,4 +1,4 @@
 namespace game
 {
-    public enum BonusTypes { }
+    public enum BonusTypes { WORKER_SPEED, HERO_SPEED, SUCCUBUS_PAUSE }
 }

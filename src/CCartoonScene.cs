@@ -39,7 +39,7 @@ namespace game {
         public void SkipAll() {
             // From the all-cartoons scene the player returns to the menu with the extras panel
             // opened; otherwise the game goes on to the scene set for after cartoons.
-            if (_sceneManager.ActiveScene.name == "AllCartoons") {
+            if (_sceneManager.ActiveScene.name == "AllCartoon") {
                 CMainMenuScene.OpenExtrasOnLoad = true;
                 _sceneManager.MoveToScene("MainMenuScene", true);
             } else {

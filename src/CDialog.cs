@@ -107,7 +107,7 @@ namespace game {
 
             _currentString++;
             var textKey = _stringsKey + _currentString;
-            var resultString = _textReplaceController.GetTextByKey(textKey);
+            var resultString = TextCuter(_textReplaceController.GetTextByKey(textKey));
 
             var persText = _isRightActive ? _textRight : _textLeft;
             persText.text = resultString;

@@ -1,4 +1,4 @@
 namespace game
 {
-    public enum DIFFICULTY_NAMES { EASY }
+    public enum DIFFICULTY_NAMES { EASY, NORMAL }
 }
