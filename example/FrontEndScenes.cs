@@ -141,7 +141,7 @@ namespace Example
             map.CompleteCeText = Ui<Text>("completeCE", root);
             map.CollectLevelsTutor = Node("tutor", root, false);
             AddButton("close", map.CollectLevelsTutor, map.DisableCollectorTutor);
-            map.Finger = Node("finger", root);
+            map.Finger = Node("finger", map.Map);
             map.Finger.AddComponent<Image>();
             map.SwitchViewButton = AddButton("switch", root, map.SwitchLevels);
             AddButton("play", root, map.PlayLastAvailableLevel);

@@ -65,7 +65,7 @@ namespace game
                 // counts that leg as taken.
                 this._camelRoad.CurrentWaypointIndex++;
                 yield return this._camelRoad.MoveToPoint(nextRoadPoint,
-                    this._camelRoad.CurrentWaypointIndex != this._camelRoad.MoveWaypoints.Count + 1);
+                    this._camelRoad.CurrentWaypointIndex != this._camelRoad.MoveWaypoints.Count - 1);
             }
             // Escort progress is counted only when the last waypoint is reached, never on a stop
             // for danger.

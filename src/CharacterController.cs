@@ -256,6 +256,7 @@ namespace game
         public IEnumerator FlyToPoint(Point targetPos)
         {
             yield return FlyToPoint(targetPos.Position);
+            CurrentRoadPoint = targetPos;
         }
         
         /// <summary>

@@ -1,6 +1,5 @@
-using System.Collections.Generic;
 using System.IO;
-using System.Linq;
+using Example;
 using game;
 using Interactable;
 using UnityEngine;
@@ -8,77 +7,32 @@ using Xunit;
 
 public class LevelCoreTests
 {
-    // Builds a level: GameController, the road (x, y, links), the level controller and the unit
-    // controller whose door is at point 0.
-    private static CWaypoints BuildLevel(params (float x, float y, int[] links)[] points)
+    // A fresh world: the road (points linked in order) and the level with its door at point 0.
+    private static CWaypoints BuildLevel(params Vector2[] points)
     {
         Engine.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        new GameObject("GameController").AddComponent<GameController>();
-        var road = new GameObject("Road").AddComponent<CWaypoints>();
-        foreach (var (x, y, links) in points)
-        {
-            road.Points.Add(new Point { Position = new Vector3(x, y, 0), Property = "", Links = links.ToList() });
-        }
-
-        new GameObject("Level").AddComponent<CLevelController>();
-        var units = new GameObject("Units").AddComponent<CUnitController>();
-        units.Door = new GameObject("Door").transform;
-        units.Door.position = road.Points[0].Position;
+        var road = LevelScene.Road(points);
+        LevelScene.Level(points[0], points[0]);
         return road;
     }
 
     // 0-1-2-3 is short with three legs, 0-4-3 long with two; 5 is linked to nothing.
-    private static CWaypoints BuildRoads() => BuildLevel((0, 0, new[] { 4, 1 }), (1, 1, new[] { 2 }), (2, 1, new[] { 3 }),
-        (3, 0, new int[0]), (1.5f, -6, new[] { 3 }), (9, 9, new int[0]));
+    private static CWaypoints BuildRoads()
+    {
+        var road = BuildLevel(new Vector2(0, 0), new Vector2(1, 1), new Vector2(2, 1), new Vector2(3, 0),
+            new Vector2(1.5f, -6), new Vector2(9, 9));
+        road.Points[4].Links.Clear();
+        road.Points[0].Links.Add(4);
+        return road;
+    }
 
     // An interactable standing on the road, made dangerous.
-    private static void PlaceDanger(Vector3 position)
-    {
-        var go = new GameObject("danger");
-        go.SetActive(false);
-        go.transform.position = position;
-        go.AddComponent<SphereCollider>();
-        go.AddComponent<MouseEvents>();
-        var io = go.AddComponent<InteractableObject>();
-        io.DangerWeight = 1;
-        go.SetActive(true);
-    }
+    private static void PlaceDanger(Vector3 position) => LevelScene.Field(position).DangerWeight = 1;
 
-    private static Worker BuildWorker(Vector3 position)
-    {
-        var go = new GameObject("worker");
-        go.transform.position = position;
-        go.AddComponent<SphereCollider>().radius = 0.3f;
-        var image = new GameObject("image");
-        image.transform.SetParent(go.transform);
-        image.AddComponent<Animator>().AddState("idle");
-        image.AddComponent<AnimationHelper>();
-        var worker = go.AddComponent<Worker>();
-        worker.WorkerType = E_PEOPLE_TYPE.E_WORKER;
-        worker.Config.VisibleAtHomePoint = true;
-        return worker;
-    }
+    private static Worker BuildWorker(Vector3 position) => LevelScene.Worker<Worker>(position, E_PEOPLE_TYPE.E_WORKER);
 
-    private static InteractableObject BuildField(Vector3 position)
-    {
-        var go = new GameObject("field");
-        go.SetActive(false);
-        go.transform.position = position;
-        go.AddComponent<SphereCollider>();
-        go.AddComponent<MouseEvents>();
-        var io = go.AddComponent<InteractableObject>();
-        io.States.Add(new StateInfo { StateName = "collect", WorkerType = E_PEOPLE_TYPE.E_WORKER, WorkTime = 3f });
-        go.SetActive(true);
-        return io;
-    }
-
-    private static Sprite NewSprite(string name)
-    {
-        var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), new Vector2(0.5f, 0.5f));
-        sprite.name = name;
-        return sprite;
-    }
+    private static InteractableObject BuildField(Vector3 position) => LevelScene.Field(position, LevelScene.Work("collect", 3f));
 
     [Fact]
     public void GetPath_TakesTheShortestWayByDistance_AndIsEmptyWithoutAWay()
@@ -106,8 +60,9 @@ public class LevelCoreTests
     [Fact]
     public void NearPoint_AndRandomFreePoint_AvoidDanger()
     {
-        var road = BuildLevel((0, 0, new[] { 1 }), (1, 0, new[] { 2 }), (2, 0, new[] { 3 }), (3, 0, new int[0]), (5, 5, new int[0]));
+        var road = BuildLevel(new Vector2(0, 0), new Vector2(1, 0), new Vector2(2, 0), new Vector2(3, 0), new Vector2(5, 5));
         var p = road.Points;
+        p[3].Links.Clear();
         Assert.Same(p[2], road.GetNearPoint(new Vector3(2.4f, 0.3f, 7f)));
 
         PlaceDanger(p[2].Position);
@@ -123,7 +78,7 @@ public class LevelCoreTests
     [Fact]
     public void AddWorkerTarget_GoesToTheNearestFreeWorker()
     {
-        BuildLevel((0, 0, new[] { 1 }), (4, 0, new[] { 2 }), (8, 0, new[] { 3 }), (12, 0, new int[0]));
+        BuildLevel(new Vector2(0, 0), new Vector2(4, 0), new Vector2(8, 0), new Vector2(12, 0));
         var far = BuildWorker(new Vector3(0, 0, 0));
         var near = BuildWorker(new Vector3(8, 0, 0));
         var field = BuildField(new Vector3(12, 0.5f, 0));
@@ -140,7 +95,7 @@ public class LevelCoreTests
     [Fact]
     public void AddWorkerTarget_WaitsUntilAWorkerRegisters()
     {
-        BuildLevel((0, 0, new[] { 1 }), (4, 0, new int[0]));
+        BuildLevel(new Vector2(0, 0), new Vector2(4, 0));
         var field = BuildField(new Vector3(4, 0.5f, 0));
         Engine.Step();
 
@@ -156,9 +111,9 @@ public class LevelCoreTests
     [Fact]
     public void PayPrice_IsAllOrNothing_AndRaisesTheChange()
     {
-        BuildLevel((0, 0, new int[0]));
+        BuildLevel(Vector2.zero);
         var level = CLevelController.Instance;
-        Sprite gold = NewSprite("gold"), wood = NewSprite("wood");
+        Sprite gold = LevelScene.Sprite("gold"), wood = LevelScene.Sprite("wood");
         level.AddResources(new ResourceList { [gold] = 5, [wood] = 1 });
         int changes = 0;
         level.OnResourceCountChange.AddListener(() => changes++);

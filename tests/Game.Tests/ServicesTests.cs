@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Example;
 using game;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -66,22 +67,7 @@ namespace Game.Tests
         {
             var gameController = StartGame();
             Image bar = null;
-            SceneManager.RegisterScene(CSceneManager.LoadingSceneName, () =>
-            {
-                var go = new GameObject("loading");
-                go.SetActive(false);
-                var loading = go.AddComponent<CLoadingScene>();
-                bar = new GameObject("bar").AddComponent<Image>();
-                new GameObject("glow").transform.SetParent(bar.transform);
-                loading.ProgressBar = bar;
-                loading.HintText = new GameObject("hint").AddComponent<Text>();
-                loading.ImageHolder = new GameObject("images");
-                var picture = new GameObject("picture");
-                picture.SetActive(false);
-                picture.AddComponent<Image>();
-                picture.transform.SetParent(loading.ImageHolder.transform);
-                go.SetActive(true);
-            });
+            SceneManager.RegisterScene(CSceneManager.LoadingSceneName, () => bar = FrontEndScenes.Loading().ProgressBar);
             var levelBuilt = false;
             SceneManager.RegisterScene("Level3", () => levelBuilt = true);
 
