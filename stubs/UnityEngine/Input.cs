@@ -12,7 +12,6 @@ namespace UnityEngine
         public static bool anyKeyDown => _keys.Count > 0 || _buttons.Count > 0;
         public static Vector3 mousePosition => _mouse;
         public static bool GetKeyDown(KeyCode key) => _keys.Contains(key);
-        public static bool GetKey(KeyCode key) => _keys.Contains(key);
         public static bool GetMouseButtonDown(int button) => _buttons.Contains(button);
         public static bool GetMouseButton(int button) => _buttons.Contains(button);
 
