@@ -21,8 +21,7 @@ namespace game
 
         /// <summary>
         /// Picks a point evenly along the perimeter. For a width of 20 and height of 11.2 the total
-        /// is 62.4, and values 0 to 20 land on the top edge. The edge offsets are added as raw
-        /// values, not added to xMin or yMin.
+        /// is 62.4, and values 0 to 20 land on the top edge.
         /// </summary>
         protected override Vector3 GetRandomPoint(Rect r)
         {
@@ -30,26 +29,26 @@ namespace game
             float value = Random.Range(0, total);
             if (value < r.width)
             {
-                return new Vector3(value, r.yMax);
+                return new Vector3(r.xMin + value, r.yMax);
             }
             else
             {
                 value -= r.width;
                 if (value < r.height)
                 {
-                    return new Vector3(r.xMax, value);
+                    return new Vector3(r.xMax, r.yMin + value);
                 }
                 else
                 {
                     value -= r.height;
                     if (value < r.width)
                     {
-                        return new Vector3(value, r.yMin);
+                        return new Vector3(r.xMin + value, r.yMin);
                     }
                     else
                     {
                         value -= r.width;
-                        return new Vector3(r.xMin, value);
+                        return new Vector3(r.xMin, r.yMin + value);
                     }
                 }
             }

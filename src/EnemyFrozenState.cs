@@ -39,7 +39,7 @@ namespace game
 			var maxTime = 3;
 			var passedTime = 0f;
 
-			while (_enemy.CharacterController.Animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
+			while (iceblock.GetComponentInChildren<Animator>().GetCurrentAnimatorStateInfo(0).normalizedTime < 1)
 			{
 				if (passedTime > maxTime)
 				{

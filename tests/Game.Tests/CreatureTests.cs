@@ -423,6 +423,20 @@ public class CreatureTests
         Assert.True(maxX - minX > .1f);
         Assert.NotEqual(0f, deerAnimator.GetFloat("h_orientation"));
         Assert.NotEqual(start3D, bird3D.transform.position);
+
+        // A flock starts on the border of the birds' rectangle (-10, -5.6, 20 x 11.2).
+        var flock = new Transform[20];
+        for (int i = 0; i < flock.Length; i++)
+        {
+            flock[i] = new GameObject("bird").AddComponent<Animator>().transform;
+            flock[i].gameObject.AddComponent<BaseBird>();
+        }
+        Engine.Step();
+        foreach (var p in flock)
+        {
+            Assert.True(Mathf.Abs(p.position.x) <= 10.001f && Mathf.Abs(p.position.y) <= 5.601f
+                && (Mathf.Abs(p.position.x) == 10f || Mathf.Abs(p.position.y) == 5.6f), p.position.ToString());
+        }
     }
 
     [Fact]

@@ -200,7 +200,10 @@ namespace Game.Tests
             Assert.Equal("Then the storm came.", cartoon.Text.text);
             Assert.Equal(new Vector2(600, 300), Bubble().anchoredPosition);
 
+            // A skip click and Escape in the same frame move on once.
+            Input.PressKey(KeyCode.Escape);
             cartoon.Skip();
+            Engine.Step();
             Assert.Equal(("Level1", 1), (Scenes.NextScene, GameController.Instance.CurrentLevelNumber));
         }
 
@@ -274,7 +277,7 @@ namespace Game.Tests
         {
             Begin();
             var scene = Load<CharactersScene>("CharactersScene");
-            foreach (var (name, text) in new[] { ("hero", "Character_hero_desc"), ("worker", "Clears roads and gathers resources.") })
+            foreach (var (name, text) in new[] { ("hero", "Fights off the enemies on the road."), ("worker", "Clears roads and gathers resources.") })
             {
                 Object.FindObjectsOfType<CharacterItemHolder>().First(h => h.name == name).transform.Find("button").GetComponent<Button>().onClick.Invoke();
                 Assert.Equal(text, scene.CharacterOverviewText.text);

@@ -434,6 +434,10 @@ public class LevelTests
         Assert.IsType<WorkingState>(StateOf(worker));
         Until(() => enemy.StateMachine.CurrentState is EnemyPatrolState, 6f);
         Assert.Contains(enemy, level.GetUnitController().ActiveEnemies);
+        // Thaws once the ice block's one-second "hide" clip ends.
+        enemy.Freeze(1f);
+        Engine.Run(2.2f);
+        Assert.IsType<EnemyPatrolState>(enemy.StateMachine.CurrentState);
     }
 
     [Fact]
