@@ -38,6 +38,7 @@ namespace game
             // the route.
             _interactableObject.HandleInteractionDelegates.Add(() => StateMachine.SetState(new EmptyState()));
             _interactableObject.CancelInteractionDelegates.Add(() => StateMachine.SetState(new CamelCaravanState(this)));
+            _interactableObject.StatesApi.OnAllStatesFinished.AddListener(SetCaravanRobbedState);
             
             // Both ends are snapped to the nearest waypoint so the path search works with graph
             // points.

@@ -26,6 +26,7 @@ namespace game
             _uc = CLevelController.Instance.GetUnitController();
             InteractableObject = GetComponent<InteractableObject>();
             InteractableObject.InteractionAllowedChecks.Add(()=>StateMachine.CurrentState.GetType() == typeof(EmptyState));
+            InteractableObject.States.ForEach(s => s.Transition.OnTransitionFinished.AddListener(_ => SetCamelMoveState()));
 
             // Graph points are local, so they are moved to world space and snapped to the nearest
             // waypoint.

@@ -29,6 +29,8 @@ namespace game
             // The base cooldown is captured once so that Activate and Deactivate add to it and
             // restore it, without stacking the increase.
             _initialCooldownTime = _field.StatesApi.GetStateByName("cooldown").WorkTime;
+            _interactableObject.StatesApi.OnNewCurrentState.AddListener(_ => Activate());
+            _interactableObject.StatesApi.OnAllStatesFinished.AddListener(Deactivate);
 
             CLevelController.Instance.WeatherController.OnWeatherChange.AddListener(OnWeatherChange);
 

@@ -27,6 +27,7 @@ namespace game
             // waived.
             _freeWorkersPrice = _interactableObject.StatesApi.CurrentStateData.Price.Resources.Copy();
             _mouseEvents.IsInteractionDisabled = true;
+            _interactableObject.StatesApi.CurrentStateData.Transition.OnTransitionFinished.AddListener(_ => FreeWorkers());
         }
 
         public void FreeWorkers()

@@ -196,7 +196,6 @@ public class CreatureTests
         Set(camel, "_caravanEndpoint", At(8).transform);
         Set(camel, "_caravansCount", 1);
         Set(camel, "_caravanTimeout", 1f);
-        camel.GetComponent<InteractableObject>().StatesApi.OnAllStatesFinished.AddListener(camel.SetCaravanRobbedState);
         Engine.Run(1.2f);
 
         Click(camel.gameObject);
@@ -219,13 +218,15 @@ public class CreatureTests
         Begin();
         var rock = Field(new Vector3(6, 0, -1));
         rock.DangerWeight = 1;
-        var camel = Creature<CamelRoad>(Vector3.zero, new StateInfo[0], Vector3.zero, new Vector3(4, 0, 0), new Vector3(8, 0, 0));
+        var camel = Creature<CamelRoad>(Vector3.zero, new[] { Work("escort", 1f) }, Vector3.zero, new Vector3(4, 0, 0), new Vector3(8, 0, 0));
+        Worker<Worker>(Vector3.zero, E_PEOPLE_TYPE.E_WORKER);
         camel.gameObject.AddComponent<PointsList>().Points.Add(new Vector3(3, -1, 0));
         var skeleton = EnemyPrefab<CEnemy>("skeleton", EnemyType.SKELETON, 10f).gameObject;
-        SpawnPoint(new Vector3(3, -1, 0), skeleton).StartDelay = 6f;
+        SpawnPoint(new Vector3(3, -1, 0), skeleton).StartDelay = 8f;
         Engine.Step();
 
-        camel.SetCamelMoveState();
+        Click(camel.gameObject);
+        Until(() => StateOf(camel) is CamelMoveState);
         Until(() => StateOf(camel) is EmptyState);
         Engine.Step();
         Assert.Equal(new Vector2(3, -1), (Vector2)camel.transform.position);

@@ -161,7 +161,6 @@ public class EnemyKindTests
         var cave = LevelScene.Field(new Vector3(0, 1.2f, 0), free);
         var goblinBase = cave.gameObject.AddComponent<GoblinBase>();
         goblinBase.WorkerIcon = new GameObject("icon");
-        free.Transition.OnTransitionFinished.AddListener(_ => goblinBase.FreeWorkers());
         Spawn(Prefab<Goblin>(vision: 2.5f));
 
         Assert.True(Until(() => !kicked.CharacterController.IsVisible, 5));

@@ -240,19 +240,21 @@ public class LevelTests
     {
         var level = Level1();
         var weather = level.WeatherController = new GameObject("Weather").AddComponent<WeatherController>();
-        weather.ChangeTimes.AddRange(new[] { 1f, 3f });
-        weather.Weathers.AddRange(new[] { WeatherTypes.DROUGHT, WeatherTypes.NONE });
+        weather.ChangeTimes.AddRange(new[] { 1f, 3f, 4f });
+        weather.Weathers.AddRange(new[] { WeatherTypes.DROUGHT, WeatherTypes.NONE, WeatherTypes.DROUGHT });
         var cooldown = new StateInfo { StateName = "cooldown", WorkerType = E_PEOPLE_TYPE.E_TIME, WorkTime = 2f };
         var field = LevelScene.Field(new Vector3(4, 1.2f, -1), LevelScene.Work("harvest", 1f), cooldown);
         var dry = new GameObject("drought");
         dry.SetActive(false);
         dry.transform.SetParent(field.transform, false);
+        dry.transform.localPosition = Vector3.back;
+        dry.AddComponent<SphereCollider>();
         dry.AddComponent<MouseEvents>();
         var drying = dry.AddComponent<InteractableObject>();
         drying.States.Add(LevelScene.Work("init", 1f));
-        var drought = dry.AddComponent<Drought>();
+        drying.DeactivateOnFinish = true;
+        dry.AddComponent<Drought>();
         dry.SetActive(true);
-        drying.StatesApi.OnNewCurrentState.AddListener(_ => drought.Activate());
         var trigger = new GameObject("trigger").AddComponent<WeatherEventTrigger>();
         trigger.WeatherType = WeatherTypes.DROUGHT;
         trigger.Init();
@@ -278,6 +280,12 @@ public class LevelTests
         Assert.IsType<EnemyMoveBackState>(enemies[0].StateMachine.CurrentState);
         Until(() => !enemies[0].CharacterController.gameObject.activeSelf);
         Assert.Single(enemies);
+        // A second drought, watered by the worker.
+        Until(() => dry.activeSelf);
+        Assert.Equal(12f, cooldown.WorkTime);
+        Click(drying);
+        Until(() => !dry.activeSelf);
+        Assert.Equal(2f, cooldown.WorkTime);
     }
 
     [Fact]
