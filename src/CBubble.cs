@@ -19,7 +19,10 @@ namespace game
             _info = info;
             transform.position = info.Position;
             Text.text = GameController.Instance.GetTextReplaceController().GetTextByKey(info.TextKey);
-            PriceText.text = (Describe(info.Price, "-") + " " + Describe(info.Reward, "+")).Trim();
+            PriceText.text = string.Join(" ", new[] { Describe(info.Price, "-"), Describe(info.Reward, "+") }
+                .Concat(info.RequiredRes?.Select(r => r.name) ?? new string[0])
+                .Concat(info.RequiredWorkers?.Select(w => w.ToString()) ?? new string[0])
+                .Where(s => s != ""));
             gameObject.SetActive(true);
         }
 

@@ -101,6 +101,11 @@ namespace game
             foreach (var pair in price)
             {
                 Resources[pair.Key] = Resources.GetValueOrDefault(pair.Key) - pair.Value;
+                // A resource spent to nothing is no longer held.
+                if (Resources[pair.Key] == 0)
+                {
+                    Resources.Remove(pair.Key);
+                }
             }
 
             ShowResources();

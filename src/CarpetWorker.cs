@@ -19,7 +19,10 @@ public class CarpetWorker : AbstractWorker
 
 	public override void ToDefaultState()
 	{
-		CharacterController.StateMachine.SetState(new EmptyState());
+		// Called off on its way, the carpet flies back before it rests.
+		CharacterController.StateMachine.SetState(CharacterController.StateMachine.CurrentState is FlyingToWork
+			? new CarpetMovingBack(this)
+			: new EmptyState());
 	}
 
 	public override void AddTarget(IWorkerTarget target)

@@ -48,7 +48,8 @@ namespace game
 
 			_goblin.CharacterController.Animator.SetBool("IsBag", true);
 
-			if (_target.CurrentStateData != null && !_target.CurrentStateData.IsTimeState())
+			// A time state the theft led to refuses clicks by itself until it ends.
+			if (_target.CurrentStateData != null)
 			{
 				_target.MouseEvents.IsInteractionDisabled = false;
 			}

@@ -90,7 +90,7 @@ public class IdleState : BaseState
 
 		// Only heroes and dogs away from home scan for nearby enemies; a worker already at home
 		// rests instead.
-		if (_worker.CharacterController.CurrentRoadPoint == _worker.HomePoint)
+		if (CWaypoints.Instance.GetNearPoint(_worker.transform.position) == _worker.HomePoint)
 		{
 			_worker.StateMachine.SetState(new HomeIdleState(_worker));
 		}

@@ -26,17 +26,13 @@ namespace Interactable
         private WorkerController _controller;
 
         /// <summary>
-        /// The road point nearest the object, found again when DangerWeight changes.
+        /// The road point nearest the object where it stands now.
         /// </summary>
         public Point RoadPoint
         {
             get
             {
-                if (_roadPoint == null)
-                {
-                    PlaceOnRoad();
-                }
-
+                PlaceOnRoad();
                 return _roadPoint;
             }
         }

@@ -1,4 +1,5 @@
 using System.Collections;
+using UnityEngine;
 
 namespace game;
 
@@ -16,7 +17,7 @@ public class RavenIdleState : BaseState
 
 	public override IEnumerator Tick()
 	{
-		if (_raven.CharacterController.CurrentRoadPoint != _raven.HomePoint)
+		if ((Vector2)_raven.transform.position != (Vector2)_raven.HomePoint.Position)
 		{
 			var homePoint = _raven.HomePoint;
 			// Flying ignores roads, so no road-danger check is needed here.

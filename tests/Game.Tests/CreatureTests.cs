@@ -214,6 +214,21 @@ public class CreatureTests
     }
 
     [Fact]
+    public void CamelCaravan_ClickedOnItsWay_IsWorkedFromTheRoadPointWhereItStands()
+    {
+        Begin();
+        var raven = Worker<RavenWorker>(Vector3.zero, E_PEOPLE_TYPE.E_RAVEN);
+        var camel = Creature<CamelCaravan>(new Vector3(2, 0, 0), new[] { Work("rob", 1f, E_PEOPLE_TYPE.E_RAVEN) });
+        Set(camel, "_caravanEndpoint", At(8).transform);
+        Engine.Run(1.2f);
+
+        Click(camel.gameObject);
+        Engine.Step();
+        Until(() => StateOf(raven) is WorkingState);
+        Assert.Equal(CWaypoints.Instance.GetNearPoint(camel.transform.position).Position, raven.transform.position);
+    }
+
+    [Fact]
     public void CamelRoad_RestsBeforeDangerAndFlagsIt_AnEnemyScaresItBackToItsStart()
     {
         Begin();

@@ -194,6 +194,25 @@ public class EnemyKindTests
     }
 
     [Fact]
+    public void GoblinThief_LeavesItsTargetClickable_OnceTheTimeStateItLedToEnds()
+    {
+        var level = Scene();
+        var collect = LevelScene.Work("collect", 1f);
+        collect.Price.Resources[_gold] = 1;
+        var field = Field(collect, new StateInfo { StateName = "grow", WorkerType = E_PEOPLE_TYPE.E_TIME, WorkTime = 1f, NextState = "collect" });
+        var thief = Prefab<GoblinThief>();
+        thief.Targets = new List<InteractableObject> { field };
+        thief.CycleCooldown = 3f;
+        Spawn(thief);
+
+        Assert.True(Until(() => field.CurrentStateData.StateName == "grow", 8));
+        Assert.True(Until(() => field.CurrentStateData.StateName == "collect", 2));
+        LevelScene.Click(field.gameObject);
+        Engine.Step();
+        Assert.Equal(4, level.Resources[_gold]);
+    }
+
+    [Fact]
     public void Mummy_TakesOverABuilding_BagsGoToTheBase_UntilItsTimerEnds()
     {
         Scene();
@@ -316,5 +335,41 @@ public class EnemyKindTests
         Assert.IsType<FollowEnemyState>(StateOf(hero));
         Assert.Equal(4, level.Resources[_gold]);
         Assert.Equal(1, level.Resources[seal]);
+    }
+
+    [Fact]
+    public void LivingScroll_RefusesAHero_OnceItsSealIsSpentOnAField()
+    {
+        var level = Scene();
+        var hero = LevelScene.Hero(Vector3.zero);
+        var scroll = Prefab<LivingScroll>(EnemyType.EVIL_SCROLL, threat: .5f);
+        var seal = scroll.SpecialRequirementsSprite = LevelScene.Sprite("seal");
+        level.Resources[seal] = 1;
+        var mend = LevelScene.Work("mend", 1f);
+        mend.Price.Resources[seal] = 1;
+        var field = Field(mend);
+        Spawn(scroll);
+        Engine.Run(1.2f);
+        LevelScene.Click(field.gameObject);
+        Engine.Step();
+
+        LevelScene.Click(Object.FindObjectOfType<LivingScroll>().gameObject);
+        Engine.Step();
+        Assert.IsType<HomeIdleState>(StateOf(hero));
+    }
+
+    [Fact]
+    public void LivingScroll_BubbleWithoutASeal_NamesTheSealAndTheHeroNeeded()
+    {
+        var level = Scene();
+        var scroll = Prefab<LivingScroll>(EnemyType.EVIL_SCROLL, threat: .5f);
+        scroll.SpecialRequirementsSprite = LevelScene.Sprite("seal");
+        scroll.Config.SetTargetPrice[_gold] = 1;
+        Spawn(scroll);
+        Engine.Run(1.2f);
+
+        LevelScene.Click(Object.FindObjectOfType<LivingScroll>().gameObject, 2);
+        Engine.Step();
+        Assert.Equal("-1 gold seal E_HERO", level.Bubble.PriceText.text);
     }
 }

@@ -130,7 +130,7 @@ public class InteractableTests
         // The same click goes through once nothing stands in its way.
         level.Resources[_wood] = 3;
         Click(io, 0);
-        Assert.Equal(0, level.Resources[_wood]);
+        Assert.Equal(0, level.Resources.GetValueOrDefault(_wood));
         Assert.Equal(1, handled);
     }
 

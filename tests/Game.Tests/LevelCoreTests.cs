@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Example;
 using game;
@@ -125,7 +126,7 @@ public class LevelCoreTests
 
         Assert.True(level.PayPrice(new ResourceList { [gold] = 3, [wood] = 1 }));
         Assert.Equal(2, level.Resources[gold]);
-        Assert.Equal(0, level.Resources[wood]);
+        Assert.Equal(0, level.Resources.GetValueOrDefault(wood));
         Assert.Equal(1, changes);
     }
 }

@@ -90,7 +90,7 @@ public class LevelTests
         Assert.Equal("3", cell.text);
         Assert.True(level.Bubble.gameObject.activeSelf);
         Assert.Equal("harvest", level.Bubble.Text.text);
-        Assert.Equal("-2 gold +3 wheat", level.Bubble.PriceText.text);
+        Assert.Equal("-2 gold +3 wheat E_WORKER", level.Bubble.PriceText.text);
         Click(field, 1);
         Assert.Equal("5", cell.text);
         field.DangerWeight = 1;
@@ -125,6 +125,21 @@ public class LevelTests
         Until(() => StateOf(worker) is HomeIdleState);
         Assert.Equal(3, level.Resources[wheat]);
         Assert.Null(worker.Bag);
+        Assert.Equal(0f, worker.transform.position.x);
+    }
+
+    [Fact]
+    public void WorkerOrder_CancelledOnTheFirstStretch_WalksHomeBeforeResting()
+    {
+        Level1();
+        var field = Find<InteractableObject>();
+        var worker = Find<Worker>();
+        Engine.Run(1.2f);
+        Click(field);
+        Until(() => worker.transform.position.x > 1f);
+
+        Click(field, 1);
+        Until(() => StateOf(worker) is HomeIdleState);
         Assert.Equal(0f, worker.transform.position.x);
     }
 
@@ -165,6 +180,25 @@ public class LevelTests
         Assert.False(carpet.IsFree());
         Until(() => carpet.IsFree());
         Assert.Equal(new Vector2(6, 2), (Vector2)carpet.transform.position);
+    }
+
+    [Fact]
+    public void FlyingWorkers_CancelledOnTheWay_FlyHomeBeforeResting()
+    {
+        Level1();
+        var raven = LevelScene.Worker<RavenWorker>(new Vector3(4, 0, 0), E_PEOPLE_TYPE.E_RAVEN);
+        var carpet = LevelScene.Worker<CarpetWorker>(new Vector3(6, 0, 0), E_PEOPLE_TYPE.E_MERCENARY);
+        var fields = new[] { (E_PEOPLE_TYPE.E_RAVEN, new Vector3(0, 2, -1)), (E_PEOPLE_TYPE.E_MERCENARY, new Vector3(2, 3, -1)) }
+            .Select(f => LevelScene.Field(f.Item2, LevelScene.Work("gather", 1f, f.Item1))).ToArray();
+        Engine.Run(1.2f);
+        Click(fields[0]);
+        Click(fields[1]);
+        Until(() => raven.transform.position.x < 3f && carpet.transform.position.x < 5f);
+
+        Click(fields[0], 1);
+        Click(fields[1], 1);
+        Until(() => StateOf(raven) is HomeIdleState && StateOf(carpet) is EmptyState);
+        Assert.Equal((4f, 6f), (raven.transform.position.x, carpet.transform.position.x));
     }
 
     [Fact]
