@@ -37,7 +37,9 @@ namespace game {
         private Animator _cartoonAnimation;
 
         public void SkipAll() {
-            if (_isNextSceneActive) return;
+            if (_isNextSceneActive) {
+                return;
+            }
             _isNextSceneActive = true;
             // From the all-cartoons scene the player returns to the menu with the extras panel
             // opened; otherwise the game goes on to the scene set for after cartoons.
