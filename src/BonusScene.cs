@@ -119,17 +119,19 @@ namespace game {
             // capture.
             yield return null;
             
+            Texture2D screenshotTexture = null;
             try {
                 // The name carries the time down to the second with a 12-hour hour, so two
                 // captures in the same second share a name; an existing file is then left as it
                 // is.
                 var fileName = string.Format("NewYankee_Screenshot{0:__dd_MM_yy__hh_mm_ss}.png", DateTime.Now);
                 var imagePath = Path.Combine(GameController.Instance.ImagesSavePath, fileName);
-                var screenshotTexture = ScreenCapture.CaptureScreenshotAsTexture();
+                screenshotTexture = ScreenCapture.CaptureScreenshotAsTexture();
                 if (!File.Exists(imagePath)) {
                     File.WriteAllBytes(imagePath, screenshotTexture.EncodeToPNG());
                 }
-                // The captured texture is destroyed here because it is not freed automatically.
+                // The captured texture is destroyed here, or in the catch when writing fails,
+                // because it is not freed automatically.
                 Destroy(screenshotTexture);
 
                 var succesMessage = GameController.Instance.GetTextReplaceController().GetTextWithParameter("saveScreenshot", imagePath);
@@ -138,6 +140,9 @@ namespace game {
                 _messageCoroutine = StartCoroutine(MessageCoroutine(succesMessage));
             } catch (Exception error) {
                 Debug.LogError(error);
+                if (screenshotTexture != null) {
+                    Destroy(screenshotTexture);
+                }
                 var errorMessage = GameController.Instance.GetTextReplaceController().GetTextByKey("ErrorScreenshotMessage");
                 StartCoroutine(MessageCoroutine(errorMessage));
             }

@@ -42,6 +42,7 @@ namespace game {
                 var choiceImage = ChoiceButtons[i].GetComponent<Image>();
                 choiceImage.sprite = _choices[i].InterfaceIcon;
                 choiceImage.SetNativeSize();
+                ChoiceButtons[i].transform.GetChild(0).gameObject.SetActive(true);
             }
             Open();
             Description.text = _baseDescription;

@@ -353,7 +353,9 @@ namespace game
                 CheckMarker.transform.position = transform.position + Vector3.back;
             }
 
-            CheckMarker.transform.localScale.Scale(new Vector3(Mathf.Sign(CheckMarker.transform.lossyScale.x), 1, 1));
+            var markerScale = CheckMarker.transform.localScale;
+            markerScale.Scale(new Vector3(Mathf.Sign(CheckMarker.transform.lossyScale.x), 1, 1));
+            CheckMarker.transform.localScale = markerScale;
             CheckMarker.SetActive(false);
         }
 

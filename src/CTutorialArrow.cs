@@ -22,6 +22,7 @@ namespace game
         private void SetTransform()
         {
             transform.localScale = Vector3.one;
+            transform.localRotation = Quaternion.identity;
             // Non-UI targets are pulled 2 units toward the camera on z, so the arrow draws in
             // front of them.
             transform.position = _objectToPoint.transform.position + new Vector3(0, 0, _isUiObject ? 0 : -2);

@@ -152,12 +152,19 @@ namespace game
                 ObjectsToPoint = GetDynamicObjects();
             }
             
+            // An easy-mode-disabled hint, even one with no objects to point, is skipped.
+            bool dynamicObjectIsHidden = DisableForEasyMode && GameController.Instance.Profile.Difficulty == DIFFICULTY_NAMES.EASY;
+            if (dynamicObjectIsHidden)
+            {
+                Hide();
+                return;
+            }
+
             foreach (var objectToPoint in ObjectsToPoint)
             {
-                // A missing or inactive target, or an easy-mode-disabled hint, skips the whole
-                // hint. Arrows already created for earlier targets are then hidden.
-                bool dynamicObjectIsHidden = DisableForEasyMode && GameController.Instance.Profile.Difficulty == DIFFICULTY_NAMES.EASY;
-                if (objectToPoint == null || objectToPoint.gameObject.activeSelf == false || dynamicObjectIsHidden)
+                // A missing or inactive target skips the whole hint. Arrows already created for
+                // earlier targets are then hidden.
+                if (objectToPoint == null || objectToPoint.gameObject.activeSelf == false)
                 {
                     Hide();
                     return;

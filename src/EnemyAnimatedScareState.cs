@@ -23,6 +23,8 @@ namespace game
 			GameController.Instance.GetSoundManager().PlayOneShotSound(_enemy.Config.SummonSound);
 			_enemy.CharacterController.SetDirection(_worker.CharacterController.transform.position, false);
 			_enemy.CharacterController.PlayAnimation("attack");
+			// The state info shows "attack" from the next frame on.
+			yield return null;
 
 			while (_enemy.CharacterController.Animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.4f)
 			{

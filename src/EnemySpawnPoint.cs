@@ -81,9 +81,8 @@ namespace game
         {
             while (count > 0)
             {
-                // Summons are not counted against the level limit. The count is decremented here
-                // and incremented again if the enemy is spawned through SpawnEnemy.
-                _summonedEnemiesCount--;
+                // Summons are not counted against the level limit: they do not pass through
+                // SpawnEnemy.
                 var enemy = Instantiate(prefab).GetComponent<IEnemy>();
                 enemy.Reset();
                 enemy.IsSummoned = true;
@@ -195,7 +194,9 @@ namespace game
             if (SpawnAnimator != null)
             {
                 // With a spawn animator, the enemy appears on the animation's callback event. The
-                // listener is removed once the clip finishes, so it fires only for this spawn.
+                // listener is removed once the clip finishes, so it fires only for this spawn; one
+                // left by a job stopped during the clip is removed first.
+                SpawnAnimator.GetComponent<AnimationCallback>().CallbackEvent.RemoveListener(SpawnEnemy);
                 SpawnAnimator.GetComponent<AnimationCallback>().CallbackEvent.AddListener(SpawnEnemy);
                 SpawnAnimator.Play("Spawn");
 

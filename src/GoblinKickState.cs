@@ -22,6 +22,8 @@ namespace game
 			GameController.Instance.GetSoundManager().PlayOneShotSound(_goblin.Config.SummonSound);
 			_goblin.CharacterController.SetDirection(_worker.transform.position, false);
 			_goblin.CharacterController.Animator.Play("kick");
+			// The state info shows "kick" from the next frame on.
+			yield return null;
 
 			while (_goblin.CharacterController.Animator.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.4f)
 			{

@@ -108,6 +108,12 @@ namespace game
             _spriteRenderer = GetComponent<SpriteRenderer>();
         }
 
+        void OnDestroy()
+        {
+            // The shared instance is this object's own copy, so it goes with it.
+            Destroy(_singleMaterial);
+        }
+
         void SetTintColor(Color c)
         {
             _singleMaterial.SetColor(PropertyId, c);
@@ -184,7 +190,7 @@ namespace game
         void AddNodeMaterial(Transform node)
         {
             var renderer = node.GetComponent<Renderer>();
-            if (renderer && renderer.material.name.Contains(MaterialName))
+            if (renderer && renderer.sharedMaterial.name.Contains(MaterialName))
             {
                 // The first matching renderer's material instance becomes the shared one. Every
                 // later match is pointed at it, so one SetColor tints them all.

@@ -57,8 +57,8 @@ namespace game
 			CollectLevelButtons();
 
 			// Cheat mode unlocks every button in all three lists and skips the medal-based view
-			// choice. It keeps the standard view that the Awake-time default gives, unless the
-			// scene manager asks for the collector view.
+			// choice. It opens the standard view, unless the scene manager asks for the collector
+			// view.
 			if (_gc.IsMapCheats)
 			{
 				_standardLevels.ForEach(b => b.Enable());
@@ -67,6 +67,8 @@ namespace game
 
 				if (GameController.Instance.GetSceneManager().MapSceneCeViewFlag)
 					SwitchToView(false);
+				else
+					SwitchToView(true);
 
 				return;
 			}
@@ -94,14 +96,14 @@ namespace game
 				}
 				else
 				{
-					// With the tutorial already dismissed, the collector view opens unless the
-					// last launched level lies in 46..60 or is one of these numbers. For example,
-					// 50 or 401 opens the standard view, while 45 or 61 opens the collector view.
+					// With the tutorial already dismissed, the collector view opens when the last
+					// launched level lies in 46..60 or is one of these numbers. For example, 50 or
+					// 401 opens the collector view, while 45 or 61 opens the standard view.
 					var unavailableLevels = new List<int> { 69, 70, 401, 402, 403 };
 					int lastNotCompletedLevel = _gc.Profile.GetIntParam("last_loaded_level");
-					var showStandard = lastNotCompletedLevel >= 46 &&
+					var showCollector = lastNotCompletedLevel >= 46 &&
 						(lastNotCompletedLevel <= 60 || unavailableLevels.Contains(lastNotCompletedLevel));
-					SwitchToView(!showStandard);
+					SwitchToView(!showCollector);
 				}
 			}	
 		}
@@ -424,7 +426,7 @@ namespace game
 			
 			// The localized text is split around the "#p" placeholder into the text before and
 			// after the count. Missing parts become empty strings.
-			string[] completeCountTmp = _textReplaceController.GetTextByKey("Complete_count").Split(new []{ "#p" }, System.StringSplitOptions.RemoveEmptyEntries);
+			string[] completeCountTmp = _textReplaceController.GetTextByKey("Complete_count").Split(new []{ "#p" }, System.StringSplitOptions.None);
 			body.GetChildGameObject("complete_prefix").GetComponent<Text>().text = completeCountTmp.Length > 0 ? completeCountTmp[0] : "";
 			body.GetChildGameObject("complete_postfix").GetComponent<Text>().text = completeCountTmp.Length > 1 ? completeCountTmp[1] : "";
 

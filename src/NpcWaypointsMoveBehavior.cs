@@ -67,20 +67,20 @@ namespace game
                 }
                 
                 // Ping-pong turns at either end. Example with 3 points: 0,1,2 then back to 1 and
-                // 0; at the top end the index goes up to 3, is pulled back to 2 and the direction
+                // 0; at the top end the index goes up to 3, is pulled back to 1 and the direction
                 // flips.
                 if (_moveSettings.MoveType == NpcMoveType.PING_PONG)
                 {
+                    if (_currentMoveIndex >= _movePoints.Count)
+                    {
+                        _inverseMoveDirection = !_inverseMoveDirection;
+                        _currentMoveIndex -= 2;
+                    }
+
                     // Reaching 0 flips the direction back to forward.
                     if (_currentMoveIndex == 0)
                     {
                         _inverseMoveDirection = !_inverseMoveDirection;
-                    }
-
-                    if (_currentMoveIndex >= _movePoints.Count)
-                    {
-                        _inverseMoveDirection = !_inverseMoveDirection;
-                        _currentMoveIndex -= 1;
                     }
                 }
                 else if (_moveSettings.MoveType == NpcMoveType.RANDOM)

@@ -23,11 +23,11 @@ namespace game
                     {
                         transition.OnTransitionFinished.AddListener(data =>
                         {
-                            // DynamicObject is set after Trigger, so listeners of
-                            // OnTriggerActivated still see the previous object. A later finish
+                            // DynamicObject is set before Trigger, so listeners of
+                            // OnTriggerActivated see the finishing object. A later finish
                             // updates the object even though the trigger is already latched.
-                            Trigger();
                             DynamicObject = obj.gameObject;
+                            Trigger();
                         });
                     }
                 });

@@ -19,8 +19,8 @@ namespace game
 
         public override IEnumerator Tick()
         {
-            // Clicks are turned off during the delay and the walk, and turned back on only when
-            // the sheep arrives.
+            // Clicks are turned off during the delay and the walk, and turned back on when the
+            // sheep arrives or leaves this state.
             _sheep.InteractableObject.MouseEvents.IsInteractionDisabled = true;
             yield return new WaitForSeconds(1);
             yield return _sheep.MoveToPoint(_sheepPaddock.Position, true);
@@ -32,6 +32,7 @@ namespace game
         {
             // The reservation is always cleared on exit, including when the walk is cut short.
             _sheepPaddock.WouldBeOccupied = false;
+            _sheep.InteractableObject.MouseEvents.IsInteractionDisabled = false;
         }
 
         public override void OnStateEnter()

@@ -22,12 +22,17 @@ public class WorkerTrappedState : BaseState
 	{
 		// Waits one frame before subscribing to the trap's finish event.
 		yield return null;
-		_trapInteractable.StatesApi.OnAllStatesFinished.AddListener(() => { _worker.StateMachine.SetState(new AwakeAnimationState(_worker)); });
+		_trapInteractable.StatesApi.OnAllStatesFinished.AddListener(OnTrapFinished);
 		// Loops forever; only the trap event ends this state.
 		while (true)
 		{
 			yield return null;
 		}
+	}
+
+	private void OnTrapFinished()
+	{
+		_worker.StateMachine.SetState(new AwakeAnimationState(_worker));
 	}
 
 	public override void OnStateEnter()
@@ -48,6 +53,7 @@ public class WorkerTrappedState : BaseState
 
 	public override void OnStateExit()
 	{
+		_trapInteractable.StatesApi.OnAllStatesFinished.RemoveListener(OnTrapFinished);
 		_worker.CharacterController.Collider.enabled = true;
 		CLevelController.Instance.GetUnitController().RegisterWorker(_worker);
 	}

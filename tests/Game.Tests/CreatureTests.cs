@@ -128,6 +128,13 @@ public class CreatureTests
         Assert.IsType<AwakeAnimationState>(StateOf(trapped));
         Assert.True(trapped.CharacterController.Collider.enabled);
         Assert.Contains(trapped, CUnitController.Instance.GetWorkers());
+
+        // Once released, the worker no longer answers that trap.
+        Engine.Run(2f);
+        trap.ResetMe();
+        Click(trap.gameObject);
+        Until(() => trap.CurrentStateData == null);
+        Assert.IsNotType<AwakeAnimationState>(StateOf(trapped));
     }
 
     [Fact]
@@ -185,6 +192,12 @@ public class CreatureTests
         Assert.IsType<SheepPaddockState>(StateOf(sheep));
         Assert.True(paddock.WouldBeOccupied);
         Assert.Equal(2f, sheep.transform.position.x, 3);
+
+        // Sent off before it arrives, the sheep can be clicked again.
+        sheep.StateMachine.SetState(new SheepMoveToPaddockState(sheep, paddock));
+        Engine.Step();
+        sheep.StateMachine.SetState(new StandIdleState(sheep));
+        Assert.False(sheep.InteractableObject.MouseEvents.IsInteractionDisabled);
     }
 
     [Fact]

@@ -444,6 +444,22 @@ public class LevelTests
     }
 
     [Fact]
+    public void EnemyPatrol_WaitsWhereItIs_WhileTheWayToItsNextWaypointIsDangerous()
+    {
+        Level1();
+        // The patrol: x = 8, then x = 4.
+        Find<EnemySpawnPoint>().MovingGraphWaypoints[1] = CWaypoints.Instance.Points[3];
+        Engine.Run(1.2f);
+        var enemy = Find<CEnemy>();
+        Until(() => enemy.transform.position.x < 5f);
+
+        LevelScene.Field(new Vector3(6, 1.2f, -1)).DangerWeight = 1;
+        Engine.Run(3f);
+        Assert.IsType<EnemyPatrolState>(enemy.StateMachine.CurrentState);
+        Assert.Equal(4f, enemy.transform.position.x, 3);
+    }
+
+    [Fact]
     public void ThreatZone_ScaresAWorkerOnItsWay_RefundingTheJob_ButNotWhileTheEnemyIsFrozen()
     {
         var level = Level1();
@@ -518,6 +534,8 @@ public class LevelTests
         Add<BuildingWorkFinishedEventTrigger>(hint).BuildingWorkerController = building;
         var racing = Add<ObjectRacingDynamicEventTrigger>(hint);
         (racing.TargetObjects, racing.StateName) = (new List<InteractableObject> { mill }, "grind");
+        GameObject racingObjectWhenFired = null;
+        racing.OnTriggerActivated.AddListener(() => racingObjectWhenFired = racing.GetDynamicObject());
         var manual = Add<ManualEventTrigger>(hint);
         Add<HintShownEventTrigger>(hint).TargetHint = hint;
         var chain = Add<DynamicHintChainEventTrigger>(hint);
@@ -538,6 +556,7 @@ public class LevelTests
         Fired(10);
         Assert.Same(worker.gameObject, inside.GetDynamicObject());
         Assert.Same(go, racing.GetDynamicObject());
+        Assert.Same(go, racingObjectWhenFired);
         manual.ActivateTrigger();
         hint.Hide();
         Fired(13);
