@@ -65,10 +65,7 @@ namespace game
 				_collectLevels.ForEach(b => b.Enable());
 				_miniLevels.ForEach(b => b.Enable());
 
-				if (GameController.Instance.GetSceneManager().MapSceneCeViewFlag)
-					SwitchToView(false);
-				else
-					SwitchToView(true);
+				SwitchToView(!GameController.Instance.GetSceneManager().MapSceneCeViewFlag);
 
 				return;
 			}

@@ -20,11 +20,10 @@ namespace game
         public override IEnumerator Tick()
         {
             // Clicks are turned off during the delay and the walk, and turned back on when the
-            // sheep arrives or leaves this state.
+            // sheep leaves this state, on arrival or cut short.
             _sheep.InteractableObject.MouseEvents.IsInteractionDisabled = true;
             yield return new WaitForSeconds(1);
             yield return _sheep.MoveToPoint(_sheepPaddock.Position, true);
-            _sheep.InteractableObject.MouseEvents.IsInteractionDisabled = false;
             _sheep.StateMachine.SetState(new SheepPaddockState(_sheep, _sheepPaddock));
         }
 
